@@ -182,7 +182,7 @@ public class GameTests
         Assert.Equal((2, 53), (PlayerPrefs.GetInt("level", 1), PlayerPrefs.GetInt("score", 0)));
         Assert.True(Shown("Canvas/Menu/StartButton"));
         Assert.Equal("0/12", Text("LevelGenerator/Counter/Count"));
-        Assert.Equal(Vector3.zero, At("Player").transform.localPosition);
+        Assert.Equal((Vector3.zero, Vector3.one), (At("Player").transform.localPosition, At("Player").transform.localScale));
     }
 
     [Fact]
