@@ -61,8 +61,7 @@ namespace UnityEngine
         // A destroyed object goes at the end of the frame, or that many seconds of game time later.
         public static void Destroy(Object obj, float t = 0) => Host.doomed.Add((Time.time + t, (GameObject)obj));
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).keep = true;
-        public static T FindObjectOfType<T>() where T : Object =>
-            Host.objs.Where(o => o.activeInHierarchy).SelectMany(o => o.comps).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => Host.Active<T>().FirstOrDefault();
     }
 
     public class GameObject : Object

@@ -49,7 +49,7 @@ namespace StandIn
                         for (int i = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 60); i > 0 && !Quit; i--) Frame();
                         break;
                     case "send": SendMessage(words[1], words[2], words.Length > 3 ? words[3] : ""); break;
-                    case "show": foreach (GameObject root in objs.Where(o => o.transform.parent == null).ToList()) Show(root, ""); break;
+                    case "show": foreach (GameObject root in Roots()) Show(root, ""); break;
                     default: throw new FormatException();
                 }
             }
@@ -83,7 +83,7 @@ namespace StandIn
         // Start runs once, before a behaviour's first Update and before a loaded scene is shown.
         static List<MonoBehaviour> StartAll()
         {
-            List<MonoBehaviour> live = objs.Where(o => o.activeInHierarchy).SelectMany(o => o.comps).OfType<MonoBehaviour>().ToList();
+            List<MonoBehaviour> live = Active<MonoBehaviour>().ToList();
             foreach (MonoBehaviour behaviour in live)
                 if (!behaviour.started && behaviour.isActiveAndEnabled)
                 {
@@ -93,11 +93,16 @@ namespace StandIn
             return live;
         }
 
+        static List<GameObject> Roots() => objs.Where(o => o.transform.parent == null).ToList();
+
+        // The components of type T on active objects, in creation order.
+        internal static IEnumerable<T> Active<T>() => objs.Where(o => o.activeInHierarchy).SelectMany(o => o.comps).OfType<T>();
+
         static void Load(int index)
         {
-            foreach (GameObject root in objs.Where(o => o.transform.parent == null && !o.keep).ToList()) Kill(root);
+            foreach (GameObject root in Roots().Where(o => !o.keep)) Kill(root);
             Scenes[index].build();
-            foreach (GameObject root in objs.Where(o => o.transform.parent == null).ToList()) Wake(root);
+            foreach (GameObject root in Roots()) Wake(root);
             StartAll();
         }
 
@@ -131,7 +136,7 @@ namespace StandIn
         // Sends OnTriggerEnter to both objects of each pair of colliders that began to overlap.
         static void Touch()
         {
-            List<Collider> colliders = objs.Where(o => o.activeInHierarchy).SelectMany(o => o.comps).OfType<Collider>().Where(c => c.enabled).ToList();
+            List<Collider> colliders = Active<Collider>().Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
