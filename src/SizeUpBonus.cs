@@ -23,7 +23,7 @@ public class SizeUpBonus : MonoBehaviour, IBonus
     {
         if (myTarget != null)
         {
-            // Each frame covers 5% of the remaining gap, e.g. from 1 it moves to 1.01 toward 1.2.
+            // Each frame covers 5% of the remaining gap, e.g. from 1 it moves to 1.01 toward a maxSize of 1.2.
             // The rate follows the frame rate and ignores Time.timeScale.
             myTarget.localScale = Vector3.Lerp(myTarget.localScale, wantedSize, applySpeed);
         }
@@ -32,7 +32,7 @@ public class SizeUpBonus : MonoBehaviour, IBonus
     public void ApplyBonus(Transform target)
     {
         myTarget = target;
-        bonusSize = (startSize * 1.2f);
+        bonusSize = (startSize * maxSize);
         // The pickup can't trigger again, and hiding its children removes its visuals while this
         // script keeps scaling the target.
         myCollider.enabled = false;
