@@ -120,7 +120,7 @@ public static class Scenes
         gm.scoreText = Text("Score", game, "");
         Set(gm, "scoreAnim", gm.scoreText.With<Animator>());
         var topPanel = Make<TopPanel>("TopPanel", game);
-        Button("Pause", topPanel.gameObject, topPanel.Paseuse);
+        Button("Pause", topPanel.gameObject, topPanel.Pause);
         topPanel.pausePanel = Make("PausePanel", topPanel.gameObject, false);
         Button("Continue", topPanel.pausePanel, topPanel.GameContinue);
         Button("Home", topPanel.pausePanel, topPanel.MainScene);

@@ -4,7 +4,7 @@ public class TopPanel : MonoBehaviour
 {
     public GameObject pausePanel;
 
-    public void Paseuse()
+    public void Pause()
     {
         pausePanel.SetActive(true);
         // A UICommunicator must be in a loaded scene, since its instance is set in Awake.
