@@ -37,9 +37,9 @@ public class SizeUpBonus : MonoBehaviour, IBonus
         // script keeps scaling the target.
         myCollider.enabled = false;
 
-        foreach (Transform i in transform)
+        foreach (Transform child in transform)
         {
-            i.gameObject.SetActive(false);
+            child.gameObject.SetActive(false);
         }
         wantedSize = bonusSize;
     }
